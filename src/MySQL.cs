@@ -269,11 +269,11 @@ namespace MasterMaintenance.DB
                                 if (dobj != null)
                                 {
 
-                                    cmd2.Parameters.Add("?" + fdata.Name, fdata.GetData());
+                                    cmd2.Parameters.AddWithValue("?" + fdata.Name, fdata.GetData());
                                 }
                                 else
                                 {
-                                    cmd2.Parameters.Add("?" + fdata.Name, null);
+                                    cmd2.Parameters.AddWithValue("?" + fdata.Name, null);
                                 }
                                 ntno++;
                             }
@@ -480,11 +480,11 @@ namespace MasterMaintenance.DB
                                 if (dobj != null)
                                 {
 
-                                    cmd2.Parameters.Add("?" + fdata.Name, fdata.GetData());
+                                    cmd2.Parameters.AddWithValue("?" + fdata.Name, fdata.GetData());
                                 }
                                 else
                                 {
-                                    cmd2.Parameters.Add("?" + fdata.Name, null);
+                                    cmd2.Parameters.AddWithValue("?" + fdata.Name, null);
                                 }
                                 pos++;
                             }
