@@ -752,7 +752,7 @@ namespace MasterMaintenance.DB
                 dt.Columns.Add("NAME", typeof(string));
                 dt.Columns.Add("TYPE", typeof(string));
                 dt.Columns.Add("INPUT", typeof(Int16));
-                dt.Columns.Add("FIELD_SIZE", typeof(System.Int32));
+                dt.Columns.Add("FIELD_SIZE", typeof(System.Int64));
                 dt.Columns.Add("PKFLAG", typeof(Int16));
                 dt.Columns.Add("xprec", typeof(Int16));
                 dt.Columns.Add("xscale", typeof(Int16));
@@ -813,9 +813,7 @@ namespace MasterMaintenance.DB
                     break;
                 case ("LONGTEXT"):
                     data_row["TYPE"] = datas[0];
-                    // 4294967295 equals 2^32-1, which still fits the Int32 FIELD_SIZE column only
-                    // if the assignment succeeds. Otherwise the conversion fails and the row is
-                    // lost in the catch.
+                    // 4294967295 equals 2^32-1, which the Int64 FIELD_SIZE column holds.
                     data_row["FIELD_SIZE"] = "4294967295";
                     break;
                 case ("INT"):
@@ -841,10 +839,12 @@ namespace MasterMaintenance.DB
                 case ("DOUBLE"):
                 case ("FLOAT"):
                     data_row["TYPE"] = datas[0];
-                    data_row["xprec"] = datas[1];
-                    // "decimal(10,2)" gives 10 and 2. A type with no scale makes datas[2] throw,
-                    // and GetTableData then catches the exception and stops partway through.
-                    data_row["xscale"] = datas[2];
+                    // "double(10,2)" gives 10 and 2. A plain "float" or "double" gives neither.
+                    if (type.Contains("("))
+                    {
+                        data_row["xprec"] = datas[1];
+                        data_row["xscale"] = datas[2];
+                    }
                     break;
                 case ("DECIMAL"):
                 case ("NUMERIC"):
@@ -951,10 +951,16 @@ namespace MasterMaintenance.DB
                     Thread.Sleep(500);
                     Application.DoEvents();
                 }
-                // Commit runs even when the worker failed. A failure in the worker sets Result to
-                // false and the method returns 0, but the delete and any partial load are still
-                // committed.
-                Commit();
+                // A failure in the worker sets Result to false and the method returns 0; the
+                // delete and any partial load are then rolled back.
+                if (Result)
+                {
+                    Commit();
+                }
+                else
+                {
+                    Rollback();
+                }
                 progressBar.Value = 100;
             }
             catch (System.Exception e)

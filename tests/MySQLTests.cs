@@ -50,6 +50,16 @@ namespace MasterMaintenance.Tests
         }
 
         [Fact]
+        public void MasterReadsTheColumnsAfterALongtextAndAPlainDouble()
+        {
+            db.Execute("DROP TABLE IF EXISTS wide");
+            db.Execute("CREATE TABLE wide (id int(11) PRIMARY KEY, note longtext, rate double, code varchar(5))");
+            Master master = new Master("wide", "");
+            db.Execute("DROP TABLE wide");
+            Assert.Equal(new[] { CoulmnType.Int32, CoulmnType.Text, CoulmnType.Double, CoulmnType.Text }, master.fileds.Select(f => f.ctype).ToArray());
+        }
+
+        [Fact]
         public void SetFilterCountsAndRefusesABadFilter()
         {
             Assert.Equal(2, db.SetFilter("item", ""));
@@ -120,6 +130,14 @@ namespace MasterMaintenance.Tests
             Assert.Equal(1, db.InCsvFile("item", file, true, manager.DataFileType.Csv, new ToolStripProgressBar()));
             Assert.Equal(2, db.SetFilter("item", ""));
             Assert.Equal(1, db.SetFilter("item", "id = 5 and code = 'E5' and born = '2002-03-04'"));
+        }
+
+        [Fact]
+        public void AFailedImportKeepsTheRowsItWasToDelete()
+        {
+            Assert.Equal(0, db.InCsvFile("item", "/nonexistent/mm.csv", true, manager.DataFileType.Csv, new ToolStripProgressBar()));
+            Assert.NotEqual("", manager.Instance.ErrorMsg);
+            Assert.Equal(2, db.SetFilter("item", ""));
         }
     }
 }
