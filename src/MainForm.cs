@@ -44,8 +44,15 @@ namespace MasterMaintenance
             }
             master = new Master(table["Name"].ToString(), table["Comment"].ToString());
             fieldPanel.Controls.Clear();
+            // グリッドの列は項目と同じ順に作る(セルは列番号で項目に対応する)
+            grid.DataSource = null;
+            grid.AutoGenerateColumns = false;
+            grid.Columns.Clear();
             foreach (FiledData fdata in master.fileds)
             {
+                DataGridViewColumn column = new DataGridViewTextBoxColumn();
+                column.Name = column.HeaderText = column.DataPropertyName = fdata.Name;
+                grid.Columns.Add(column);
                 Label label = new Label();
                 label.Text = fdata.Name;
                 label.AutoSize = true;

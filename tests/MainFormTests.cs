@@ -13,6 +13,9 @@ namespace MasterMaintenance.Tests
 
         public MainFormTests()
         {
+            db.Execute("DROP TABLE IF EXISTS pict");
+            db.Execute("CREATE TABLE pict (id int(11) PRIMARY KEY, img blob, code varchar(3))");
+            db.Execute("INSERT INTO pict VALUES (1, 'abc', 'x')");
             form.Show();
             ComboBox cmbTable = Find<ComboBox>("cmbTable");
             cmbTable.SelectedIndex = cmbTable.FindStringExact("item");
@@ -61,6 +64,17 @@ namespace MasterMaintenance.Tests
             Click("btnDelete");
             Assert.Equal(new[] { "削除" }, Dialogs.Captions);
             Assert.Equal(new object[] { 2, 3 }, grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[0].Value));
+        }
+
+        [Fact]
+        public void EveryFieldReadsItsOwnCellWhenTheTableHasABlob()
+        {
+            ComboBox cmbTable = Find<ComboBox>("cmbTable");
+            cmbTable.SelectedIndex = cmbTable.FindStringExact("pict");
+            DataGridView grid = Find<DataGridView>("grid");
+            grid.CurrentCell = grid.Rows[0].Cells[0];
+            MasterText[] fields = Find<FlowLayoutPanel>("fieldPanel").Controls.OfType<MasterText>().ToArray();
+            Assert.Equal(new object[] { "1", new byte[] { 97, 98, 99 }, "x" }, fields.Select(f => f.GetData()));
         }
 
         [Fact]
