@@ -46,7 +46,6 @@ namespace MasterMaintenance
             fieldPanel.Controls.Clear();
             // グリッドの列は項目と同じ順に作る(セルは列番号で項目に対応する)
             grid.DataSource = null;
-            grid.AutoGenerateColumns = false;
             grid.Columns.Clear();
             foreach (FiledData fdata in master.fileds)
             {
