@@ -63,6 +63,10 @@ namespace MasterMaintenance.DB
             ConnectionState cs;
             try
             {
+                if (dbcon != null)
+                {
+                    dbcon.Close();
+                }
                 dbcon = new MySqlConnection(stConnectionString);
                 dbcon.Open();
                 cs = dbcon.State;
@@ -325,14 +329,14 @@ namespace MasterMaintenance.DB
                         switch (fdata.ctype)
                         {
                             case (CoulmnType.None):
+                                // A None-typed key column adds nothing to the WHERE clause.
+                                condition = "";
                                 break;
                             default:
-                                // A None-typed key column leaves condition holding the previous
-                                // field's text, which is then appended to the WHERE clause.
                                 condition = string.Format("`{0}` = '{1}' ", fdata.Name, MySqlHelper.EscapeString(Convert.ToString(fdata.GetData())));
                                 break;
                         }
-                        if (kyes.Length > 0)
+                        if (kyes.Length > 0 && condition.Length > 0)
                         {
                             kyes += " and ";
                         }
@@ -707,6 +711,7 @@ namespace MasterMaintenance.DB
             //出力ファイル名の指定
             SaveFileDialog outdlg = new SaveFileDialog();
             string filename = Path.GetTempFileName();
+            File.Delete(filename);
             outdlg.RestoreDirectory = true;
             outdlg.OverwritePrompt = true;
             //ファイルの種類の設定
@@ -807,7 +812,6 @@ namespace MasterMaintenance.DB
                     data_row["FIELD_SIZE"] = "255";
                     break;
                 case ("TEXT"):
-                case("MEDIUMTEXT"):
                     data_row["TYPE"] = datas[0];
                     data_row["FIELD_SIZE"] = "65535";
                     break;
@@ -823,9 +827,11 @@ namespace MasterMaintenance.DB
                 case ("MEDIUMINT"):
                 case ("BIGINT"):
                     data_row["TYPE"] = datas[0];
-                    // Assumes a display width is present. "int" with no bracket leaves datas with
-                    // one entry, and datas[1] throws.
-                    data_row["xprec"] = datas[1];
+                    // "int(11)" gives the display width 11. A plain "int" has none.
+                    if (type.Contains("("))
+                    {
+                        data_row["xprec"] = datas[1];
+                    }
                     if (datas.Length > 3)
                     {
                         data_row["UNSIGNED"] = datas[3].Equals("unsigned")?"1":"0";
@@ -871,6 +877,7 @@ namespace MasterMaintenance.DB
                     data_row["TYPE"] = datas[0];
                     data_row["FIELD_SIZE"] = "255";
                     break;
+                case ("MEDIUMTEXT"):
                 case ("MEDIUMBLOB"):
                     data_row["TYPE"] = datas[0];
                     data_row["FIELD_SIZE"] = "16777215";
