@@ -20,7 +20,6 @@ namespace MasterMaintenance.DB
     {
 
         private MySqlConnection dbcon = null;
-        private MySqlCommand myCommand = null;
         MySqlCommand mysqlTran;
 
         /// <summary>
@@ -159,7 +158,6 @@ namespace MasterMaintenance.DB
                 {
                     if (!fdata.ident)
                     {
-                        MasterText mtext = (MasterText)fdata.Ctrl;
                         switch (fdata.ctype)
                         {
                             case (CoulmnType.Bit):
@@ -255,7 +253,6 @@ namespace MasterMaintenance.DB
                 // Binds one parameter for each Xml or Binary column that has data. The names must
                 // match the ?Name placeholders built in the first loop, and an empty Xml string
                 // was written as null there, so it is skipped here as well.
-                int ntno = 0;
                 foreach (FiledData fdata in fileds)
                 {
                     switch (fdata.ctype)
@@ -279,7 +276,6 @@ namespace MasterMaintenance.DB
                                 {
                                     cmd2.Parameters.AddWithValue("?" + fdata.Name, null);
                                 }
-                                ntno++;
                             }
                             break;
                         case (CoulmnType.None):
@@ -315,11 +311,9 @@ namespace MasterMaintenance.DB
                 StringBuilder sb = new StringBuilder();
                 sb.Append("UPDATE `" + TableName + "` SET ");
                 string kyes = "";
-                int pos = 0;
                 List<string> sets = new List<string>();
                 foreach (FiledData fdata in fileds)
                 {
-                    MasterText mtext = (MasterText)fdata.Ctrl;
                     System.Console.WriteLine("{0}:{1}:{2}", fdata.Name, fdata.CtrlNo, fdata.GetData());
                     // Key columns go only into the WHERE clause and never into SET, so this update
                     // cannot change a primary key. If several keys exist they are joined with "
@@ -458,7 +452,6 @@ namespace MasterMaintenance.DB
                             sets.Add(condition);
                         }
                     }
-                    pos++;
                 }
                 // If every non-key column was skipped, SET is empty and the server rejects the
                 // statement. If no key columns exist, WHERE is empty and the statement also fails.
@@ -469,7 +462,6 @@ namespace MasterMaintenance.DB
 
                 MySqlCommand cmd2 = new MySqlCommand(sb.ToString(), dbcon);
                 cmd2.Parameters.Clear();
-                pos = 0;
                 foreach (FiledData fdata in fileds)
                 {
                     switch (fdata.ctype)
@@ -490,7 +482,6 @@ namespace MasterMaintenance.DB
                                 {
                                     cmd2.Parameters.AddWithValue("?" + fdata.Name, null);
                                 }
-                                pos++;
                             }
                             break;
                         case (CoulmnType.None):
@@ -991,7 +982,6 @@ namespace MasterMaintenance.DB
         }
         Boolean WorkerFlag = false;
         bool Result;
-        System.Diagnostics.Process extProcess = null;
 
         /* ************************************************************************ */
         /* C#での別スレッドでの実行：バックグランドワーカー 描画スレッドへの成果報告    */
