@@ -181,7 +181,7 @@ namespace MasterMaintenance.DB
                             case (CoulmnType.Enum):
                                 if (fdata.GetData() == null)
                                 {
-                                    vals = string.Format("null ");
+                                    vals = "null ";
                                 }
                                 else
                                 {
@@ -239,7 +239,7 @@ namespace MasterMaintenance.DB
                         // auto-increment key does not appear in keys; InsertNo carries it instead.
                         if (fdata.pkflag)
                         {
-                            condition.Add(fdata.Name.ToString() + " = " + vals);
+                            condition.Add(fdata.Name + " = " + vals);
                         }
                     }
                 }
@@ -267,15 +267,7 @@ namespace MasterMaintenance.DB
                                 if (fdata.ctype == CoulmnType.Xml && ((string)dobj).Length == 0)
                                     break;
 
-                                if (dobj != null)
-                                {
-
-                                    cmd2.Parameters.AddWithValue("?" + fdata.Name, fdata.GetData());
-                                }
-                                else
-                                {
-                                    cmd2.Parameters.AddWithValue("?" + fdata.Name, null);
-                                }
+                                cmd2.Parameters.AddWithValue("?" + fdata.Name, fdata.GetData());
                             }
                             break;
                         case (CoulmnType.None):
@@ -288,7 +280,6 @@ namespace MasterMaintenance.DB
                 cmd2.CommandText = strSql;
                 cmd2.ExecuteNonQuery();
 
-                keys = string.Join(" and ", condition.ToArray());
                 // LAST_INSERT_ID is per connection, so it must run on the same dbcon right after
                 // the insert. It returns 0 when the table has no auto-increment column.
                 MySqlCommand mycmd = new MySqlCommand("SELECT LAST_INSERT_ID()", dbcon);
@@ -473,15 +464,7 @@ namespace MasterMaintenance.DB
                             {
                                 if (fdata.ctype == CoulmnType.Xml && ((string)dobj).Length == 0)
                                     break;
-                                if (dobj != null)
-                                {
-
-                                    cmd2.Parameters.AddWithValue("?" + fdata.Name, fdata.GetData());
-                                }
-                                else
-                                {
-                                    cmd2.Parameters.AddWithValue("?" + fdata.Name, null);
-                                }
+                                cmd2.Parameters.AddWithValue("?" + fdata.Name, fdata.GetData());
                             }
                             break;
                         case (CoulmnType.None):
