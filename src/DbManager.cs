@@ -34,8 +34,8 @@ namespace MasterMaintenance.DB
         public abstract bool Tran_Delete(DataGridViewRow crow, string TableName, Master master);
         public abstract bool Execute(string sSql);
         public abstract bool Tran_Execute(string sql);
-        public abstract bool SqlToComboBox(ref string sSql, ComboBox CmbBumonMei);
-        public abstract bool SqlToComboBox(string sSql, ComboBox CmbBumonMei);
+        public abstract bool SqlToComboBox(ref string sSql, ComboBox comboBox);
+        public abstract bool SqlToComboBox(string sSql, ComboBox comboBox);
         public abstract void GetTable(ref DataSet ds);
         public abstract int SetFilter(string TableName, string filter);
         public abstract void OutCsvFile(Master master, string filter, ProgressBar progressBar, int max, bool header);

@@ -248,8 +248,8 @@ namespace MasterMaintenance.DB
                 sb.Append(qry2);
                 string strSql = sb.ToString();
 
-                MySqlCommand cmd2 = new MySqlCommand("", dbcon);
-                cmd2.Parameters.Clear();
+                MySqlCommand cmd = new MySqlCommand("", dbcon);
+                cmd.Parameters.Clear();
                 // Binds one parameter for each Xml or Binary column that has data. The names must
                 // match the ?Name placeholders built in the first loop, and an empty Xml string
                 // was written as null there, so it is skipped here as well.
@@ -267,7 +267,7 @@ namespace MasterMaintenance.DB
                                 if (fdata.ctype == CoulmnType.Xml && ((string)dobj).Length == 0)
                                     break;
 
-                                cmd2.Parameters.AddWithValue("?" + fdata.Name, fdata.GetData());
+                                cmd.Parameters.AddWithValue("?" + fdata.Name, fdata.GetData());
                             }
                             break;
                         case (CoulmnType.None):
@@ -277,8 +277,8 @@ namespace MasterMaintenance.DB
                 }
                 keys = string.Join(" and ", condition.ToArray());
 
-                cmd2.CommandText = strSql;
-                cmd2.ExecuteNonQuery();
+                cmd.CommandText = strSql;
+                cmd.ExecuteNonQuery();
 
                 // LAST_INSERT_ID is per connection, so it must run on the same dbcon right after
                 // the insert. It returns 0 when the table has no auto-increment column.
@@ -451,8 +451,8 @@ namespace MasterMaintenance.DB
                 sb.Append(" WHERE ");
                 sb.Append(kyes);
 
-                MySqlCommand cmd2 = new MySqlCommand(sb.ToString(), dbcon);
-                cmd2.Parameters.Clear();
+                MySqlCommand cmd = new MySqlCommand(sb.ToString(), dbcon);
+                cmd.Parameters.Clear();
                 foreach (FiledData fdata in fileds)
                 {
                     switch (fdata.ctype)
@@ -464,7 +464,7 @@ namespace MasterMaintenance.DB
                             {
                                 if (fdata.ctype == CoulmnType.Xml && ((string)dobj).Length == 0)
                                     break;
-                                cmd2.Parameters.AddWithValue("?" + fdata.Name, fdata.GetData());
+                                cmd.Parameters.AddWithValue("?" + fdata.Name, fdata.GetData());
                             }
                             break;
                         case (CoulmnType.None):
@@ -472,7 +472,7 @@ namespace MasterMaintenance.DB
                             break;
                     }
                 }
-                cmd2.ExecuteNonQuery();
+                cmd.ExecuteNonQuery();
                 System.Console.WriteLine(sb);
                 return true;
             }
@@ -490,7 +490,7 @@ namespace MasterMaintenance.DB
             // assumes that grid columns follow master.fileds one to one.
             int no = 0;
             string str = "";
-            List<string> tmp = new List<string>();
+            List<string> conditions = new List<string>();
             foreach (FiledData fdata in master.fileds)
             {
                 str = "";
@@ -535,7 +535,7 @@ namespace MasterMaintenance.DB
                 }
                 if (str.Length > 0)
                 {
-                    tmp.Add(str);
+                    conditions.Add(str);
                 }
                 no++;
             }
@@ -543,7 +543,7 @@ namespace MasterMaintenance.DB
             // rows than the one shown. If every key is null, the statement ends in "Where " and
             // fails.
             str = string.Format("Delete From `{0}` Where ", TableName);
-            str += string.Join(" and ", tmp.ToArray());
+            str += string.Join(" and ", conditions.ToArray());
             return Tran_Execute(str);
         }
         public override bool Execute(string sSql)
@@ -568,7 +568,7 @@ namespace MasterMaintenance.DB
             return false;
         }
 
-        public override bool SqlToComboBox(ref string sSql, ComboBox CmbBumonMei)
+        public override bool SqlToComboBox(ref string sSql, ComboBox comboBox)
         {
             // The SqlOut(string) overload, not shown here, is used as a pre-check; a negative
             // result means the query is refused before any binding. The query is then run a second
@@ -583,12 +583,12 @@ namespace MasterMaintenance.DB
             try
             {
                 manager.Instance.DBManager.SqlOut(sSql, ref ds);
-                CmbBumonMei.DataBindings.Clear();
-                CmbBumonMei.DataSource = ds.Tables[0];
+                comboBox.DataBindings.Clear();
+                comboBox.DataSource = ds.Tables[0];
                 // The first column is the value and the second is the display text, so the query
                 // must return at least two columns.
-                CmbBumonMei.ValueMember = Convert.ToString(ds.Tables[0].Columns[0]);
-                CmbBumonMei.DisplayMember = Convert.ToString(ds.Tables[0].Columns[1]);
+                comboBox.ValueMember = Convert.ToString(ds.Tables[0].Columns[0]);
+                comboBox.DisplayMember = Convert.ToString(ds.Tables[0].Columns[1]);
             }
             catch (System.Exception e)
             {
@@ -598,7 +598,7 @@ namespace MasterMaintenance.DB
             }
             return true;
         }
-        public override bool SqlToComboBox(string sSql, ComboBox CmbBumonMei)
+        public override bool SqlToComboBox(string sSql, ComboBox comboBox)
         {
             if (sSql == null)
             {
@@ -613,16 +613,16 @@ namespace MasterMaintenance.DB
             try
             {
                 manager.Instance.DBManager.SqlOut(sSql, ref ds);
-                CmbBumonMei.DataBindings.Clear();
+                comboBox.DataBindings.Clear();
                 // Puts a blank first entry with value -1 so that "no selection" can be chosen.
                 // Column 0 must accept -1, and column 1 must accept a string.
                 DataRow r = ds.Tables[0].NewRow();
                 r[0] = -1;
                 r[1] = "";
                 ds.Tables[0].Rows.InsertAt(r, 0);
-                CmbBumonMei.DataSource = ds.Tables[0];
-                CmbBumonMei.ValueMember = Convert.ToString(ds.Tables[0].Columns[0]);
-                CmbBumonMei.DisplayMember = Convert.ToString(ds.Tables[0].Columns[1]);
+                comboBox.DataSource = ds.Tables[0];
+                comboBox.ValueMember = Convert.ToString(ds.Tables[0].Columns[0]);
+                comboBox.DisplayMember = Convert.ToString(ds.Tables[0].Columns[1]);
             }
             catch (System.Exception e)
             {
@@ -705,8 +705,8 @@ namespace MasterMaintenance.DB
                     string outfilename = outdlg.FileName.Replace("\\", "/");
                     sSql = String.Format("SELECT * FROM {0} INTO OUTFILE '{1}' FIELDS TERMINATED BY \",\" LINES TERMINATED BY \"\r\n\"", master.TableName, MySqlHelper.EscapeString(outfilename));
                     File.Delete(outfilename);
-                    MySqlCommand mysqlTran = new MySqlCommand(sSql, dbcon);
-                    mysqlTran.ExecuteNonQuery();
+                    MySqlCommand cmd = new MySqlCommand(sSql, dbcon);
+                    cmd.ExecuteNonQuery();
                     sSql = string.Format("[{0}]を、出力しました。", outfilename);
                     MessageBox.Show(sSql, "エクスポート", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 
@@ -740,23 +740,23 @@ namespace MasterMaintenance.DB
                 dt.Columns.Add("PARAM", typeof(string));
                 dt.Columns.Add("UNSIGNED", typeof(Int16));
                 dt.Columns.Add("ZEROFILL", typeof(Int16));
-                foreach (DataRow rows in ds2.Tables[0].Rows)
+                foreach (DataRow descRow in ds2.Tables[0].Rows)
                 {
                     DataRow row = dt.NewRow();
-                    row["NAME"] = rows.ItemArray[0];
-                    string type = rows.ItemArray[1].ToString();
+                    row["NAME"] = descRow.ItemArray[0];
+                    string type = descRow.ItemArray[1].ToString();
                     row["UNSIGNED"] = 0;
                     row["ZEROFILL"] = 0;
                     SetType(type, ref row);
                     // DESC reports Null as "YES" or "NO". INPUT is 1 for NOT NULL columns, which
                     // marks the field as required.
-                    row["INPUT"] = rows.ItemArray[2].Equals("YES")?"0":"1";
-                    row["PKFLAG"] = rows.ItemArray[3].Equals("PRI") ? "1" : "0";
-                    row["COLUMN_DEFAULT"] = rows.ItemArray[4];
+                    row["INPUT"] = descRow.ItemArray[2].Equals("YES")?"0":"1";
+                    row["PKFLAG"] = descRow.ItemArray[3].Equals("PRI") ? "1" : "0";
+                    row["COLUMN_DEFAULT"] = descRow.ItemArray[4];
                     // Only the Extra value that is exactly "auto_increment" counts as identity.
                     // Values with other text, such as "auto_increment on update ...", are treated
                     // as not identity.
-                    row["IS_IDENTITY"] = rows.ItemArray[5].Equals("auto_increment") ? "1" : "0";
+                    row["IS_IDENTITY"] = descRow.ItemArray[5].Equals("auto_increment") ? "1" : "0";
 
                     dt.Rows.Add(row);
                 }
