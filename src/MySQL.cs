@@ -570,7 +570,7 @@ namespace MasterMaintenance.DB
 
         public override bool SqlToComboBox(ref string sSql, ComboBox comboBox)
         {
-            // The SqlOut(string) overload, not shown here, is used as a pre-check; a negative
+            // DbManager's SqlOut(string) overload is used as a pre-check; a negative
             // result means the query is refused before any binding. The query is then run a second
             // time to fill the DataSet.
             int num = SqlOut(sSql);
@@ -670,8 +670,7 @@ namespace MasterMaintenance.DB
                 }
                 // count(*) always returns exactly one row, so Rows[0][0] is safe whenever SqlOut
                 // succeeds.
-                int entities = Convert.ToInt32(ds.Tables[0].Rows[0][0]);
-                return entities;
+                return Convert.ToInt32(ds.Tables[0].Rows[0][0]);
             }
             catch (System.Exception ex)
             {
@@ -887,7 +886,6 @@ namespace MasterMaintenance.DB
 
         public override int InCsvFile(string TableName, string FileName, Boolean delflag, manager.DataFileType filetype,ToolStripProgressBar progressBar)
         {
-            int iReturn = 0;
             string qry;
             string qry2="";
             Result = false;
@@ -957,11 +955,7 @@ namespace MasterMaintenance.DB
                 Result = false;
             }
 
-            if (true == Result)
-            {
-                iReturn = 1;
-            }
-            return iReturn;
+            return Result ? 1 : 0;
         }
         Boolean WorkerFlag = false;
         bool Result;
